@@ -1,0 +1,122 @@
+using System;
+using System.Data;
+using System.Text;
+using BaseClient;
+namespace MasterLogic
+{
+    /// <summary>
+    /// 分享的操作
+    /// </summary>
+    public class OparateShareData
+    {
+        /// <summary>
+        /// 检查是否存在
+        /// </summary>
+        public int IsExist(string Arg_Tradeno)
+        {
+            StringBuilder Myol1 = new StringBuilder();
+            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(0));
+            Myol1.Append(Arg_Tradeno);
+            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(124));
+            Myol1.Append(BaseOp.Orgid);
+            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(152));
+            return int.Parse(BaseOp.ReturnValu(Myol1.ToString()));
+        }
+
+        /// <summary>
+        /// 初始化
+        /// </summary>
+        /// <param name="arg_table"> 要初始化的Table </param>
+        private void IniTable(DataTable arg_table)
+        {
+            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(184), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(198)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(228), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(254)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(282), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(254)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(296), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(254)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(312), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(198)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(330), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(198)));
+        }
+        /// <summary>
+        /// 插入
+        /// </summary>
+        public DataSet InsertData()
+        {
+            long tmpid = 0;
+            DataSet NewData = new DataSet();
+            DataTable tmpt = new DataTable();
+            IniTable(tmpt);
+            NewData.Tables.Add(tmpt);
+            DataRow row = tmpt.NewRow();
+            tmpid = BaseOp.GetTableId(ResourceStrings.StringLookup.D75ygOBQH(352));
+            row[ResourceStrings.StringLookup.D75ygOBQH(374)] = tmpid;
+            row[ResourceStrings.StringLookup.D75ygOBQH(184)] = ResourceStrings.StringLookup.D75ygOBQH(400);
+            row[ResourceStrings.StringLookup.D75ygOBQH(282)] = BaseOp.Orgid;
+            tmpt.Rows.Add(row);
+            return NewData;
+        }
+        /// <summary>
+        /// 查询列表
+        /// </summary>
+        /// <param name="arg_where"> arg_where </param>
+        public DataTable RetrieveList(string arg_where)
+        {
+            StringBuilder Myol1 = new StringBuilder();
+            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(406));
+            Myol1.Append(BaseOp.Orgid);
+            Myol1.Append(arg_where);
+            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(482));
+            return BaseOp.ReturnDataTable(Myol1.ToString());
+        }
+
+        /// <summary>
+        /// 删除
+        /// </summary>
+        /// <param name="arg_ShareDataid"> arg_ShareDataid </param>
+        public int DelData(long arg_ShareDataid)
+        {
+            int rev;
+            StringBuilder Myol1 = new StringBuilder();
+            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(516));
+            Myol1.Append(arg_ShareDataid);
+            rev = BaseOp.ExcSql(Myol1.ToString());
+            return rev;
+        }
+        /// <summary>
+        /// 查找一行的数据
+        /// </summary>
+        /// <param name="Arg_ShareDataid"> 查询字段 </param>
+        /// <returns> 返回一行的 DataSet </returns>
+        public DataSet RetrieveData(long Arg_ShareDataid)
+        {
+            StringBuilder Myol1 = new StringBuilder();
+
+            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(620));
+            Myol1.Append(Arg_ShareDataid);
+
+            DataSet MyDataSet = new DataSet();
+            MyDataSet = BaseOp.ReturnDataSet(Myol1.ToString());
+            return MyDataSet;
+        }
+        /// <summary>
+        /// 保存数据.
+        /// </summary>
+        /// <param name="Arg_Set"> DataSet </param>
+        /// <returns> int </returns>
+        public int SaveData(DataSet Arg_Set)
+        {
+            int mintResult = 0;
+            mintResult = BaseOp.PublicSaveData(Arg_Set.Tables[0], ResourceStrings.StringLookup.D75ygOBQH(352), ResourceStrings.StringLookup.D75ygOBQH(374));
+            if (mintResult > 0)
+            {
+                Arg_Set.AcceptChanges();
+                BaseOp.OpenSaved();
+            }
+            return mintResult;
+        }
+
+        public DataTable ReturnOrgName()
+        {
+            return BaseOp.ReturnDataTable(ResourceStrings.StringLookup.D75ygOBQH(710) + BaseOp.Orgid.ToString());
+        }
+    }
+}
