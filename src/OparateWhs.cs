@@ -32,6 +32,7 @@ namespace MasterLogic
         {
             arg_table.Columns.Add("OprState", Type.GetType("System.String"));
             arg_table.Columns.Add("Whsid", Type.GetType("System.Int64"));
+            arg_table.Columns.Add("Whsno", Type.GetType("System.String"));
             arg_table.Columns.Add("Orgid", Type.GetType("System.Int64"));
             arg_table.Columns.Add("SaleD", Type.GetType("System.DateTime"));
             arg_table.Columns.Add("ExpiryD", Type.GetType("System.DateTime"));
