@@ -36,6 +36,7 @@ namespace MasterLogic
 			_sdt = BaseOp.GetServerDateTime();
 			DataRow _sourceRow = _sourceSet.Tables[0].NewRow();
 			_sourceRow["mid"] = _id;
+			_sourceRow["cid"] = _id;
 			_sourceRow["stat"] = "036";
 			_sourceRow["csname"] = "部门";
 			_sourceRow["fill_man"] = BaseOp.Username;
@@ -49,7 +50,7 @@ namespace MasterLogic
 		}
 		public DataTable RetrieveList(string Arg_where)
 		{
-			StringBuilder _sql = new StringBuilder("select cid,csname,thjc,ssjt,jglx from pcs_Address where orgid='");
+			StringBuilder _sql = new StringBuilder("select cid,csname,thjc,ssjt,jglx from pcs_Address where orgid=");
 			_sql.Append(BaseOp.Orgid);
 			_sql.Append(Arg_where);
 			_sql.Append(" order by fill_date desc");
@@ -106,7 +107,7 @@ from pcs_Address as A inner join pcs_AddressContact as B on a.mid=b.mid where (A
 			_sql.Append(BaseOp.ReturnSaveSql(Arg_Set.Tables[2], "pcs_AddressContact", "palookup_mid"));
 			if (_sql.Length > 0)
 			{
-				_sql.Append(";update pcs_Address set upd_date='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where cid=" + _cid);
+				_sql.Append("update pcs_Address set upd_date='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where cid=" + _cid);
 				_ret = BaseOp.ExcSql(_sql.ToString());
 				if (_ret > 0)
 				{

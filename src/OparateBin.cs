@@ -141,6 +141,7 @@ namespace MasterLogic
             drBin["ZoneID"] = arg_ZoneID;
             drBin["WHSID"] = arg_whsid;
             drBin["WaveID"] = 1;
+            drBin["OrgID"] = BaseOp.Orgid;
             //将新创建的对象添加到表中
             dtBin.Rows.Add(drBin);
             return retSet;
@@ -152,7 +153,7 @@ namespace MasterLogic
         public int DelBin(long arg_Binid)
         {
             int iSucceed;
-            string sql = "delete f_bin where binid =" + arg_Binid.ToString();
+            string sql = "delete from f_bin where binid =" + arg_Binid.ToString();
             iSucceed = BaseOp.ExcSql(sql);
             return iSucceed;
         }
