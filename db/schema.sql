@@ -31,3 +31,26 @@ create table f_Wave (WaveID bigint primary key);
 create table f_warehouseZone (ZoneID bigint primary key, OrgID bigint, ZoneNo varchar(50));
 create table f_otask (locationno varchar(50), status bigint, orgid bigint);
 create table F_InvLot (binno varchar(50), qty decimal(18,4), status bigint, orgid bigint);
+
+-- 货运公司 (OparateClient): t_courier 是表，c_cs_ba 和 couriersheet 是它的视图
+create table t_courier (
+  v00223 bigint primary key, orgid bigint, csno varchar(50), csname varchar(100), linkman varchar(50),
+  cshp varchar(50), csaddr varchar(200), csfx varchar(50), fare varchar(50), area varchar(50), ace varchar(50),
+  email varchar(100), webaddr varchar(100), d000 varchar(50), bankaccount varchar(50), hostip varchar(50),
+  d002 varchar(50), v01765 varchar(50), d003 varchar(50), d006 varchar(50), bank varchar(50),
+  d0101 varchar(30), d0100 varchar(30), c_cs_attr datetime, d008 varchar(50), d004 varchar(50),
+  cstel varchar(50), d007 varchar(50), d009 varchar(50), d0099 varchar(50), d0102 varchar(50),
+  d0103 varchar(50), d0104 varchar(50), d0105 varchar(50), d0106 varchar(50), d0107 varchar(50),
+  d0108 varchar(50), d0109 varchar(50), d0110 varchar(50), d0111 varchar(50), mnemonic varchar(50),
+  v00223id bigint, isuse varchar(10), isDel varchar(10), csImgfile varchar(200), csImgScrPath varchar(200),
+  csImgPath varchar(300), cslogofile varchar(200), cslogoScrpath varchar(200), cslogopath varchar(300));
+create view c_cs_ba as select t_courier.*, orgid as d001, 100 as cssubtype from t_courier;
+create view couriersheet as select * from t_courier;
+create table c_cs_addr (a002231 bigint primary key, v00223 bigint, isDel varchar(10));
+create table c_cs_attr (R00223 bigint primary key, v00223 bigint);
+create table c_cs_con (L00223 bigint primary key, v00223 bigint, isDel varchar(10));
+create table c_cs_part (F00223 bigint primary key, v00223 bigint);
+create table ver_co_track (v00223 bigint, cssubtype bigint);
+create table courier_ba (v00223 bigint);
+create table t_ge_courier (v00223 bigint);
+create table upgindoc (v00223 bigint);

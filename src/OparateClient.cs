@@ -140,11 +140,14 @@ namespace MasterLogic
         {
             long Tableid=0;
            StringBuilder arg_cs=new StringBuilder(" select * from t_courier");            
-           arg_cs.Append(" where 1<>1");
+           arg_cs.Append(" where 1<>1;");
            arg_cs.Append(" select * from c_cs_addr");            
-           arg_cs.Append(" where 1<>1");
+           arg_cs.Append(" where 1<>1;");
+           arg_cs.Append(" select * from c_cs_attr where 1<>1;");
             arg_cs.Append(" select * from c_cs_con");           
-            arg_cs.Append(" where 1<>1");
+            arg_cs.Append(" where 1<>1;");
+            arg_cs.Append(" select * from c_cs_part where 1<>1;");
+            arg_cs.Append(" select * from ver_co_track where 1<>1");
 
             DataSet arg_set = new DataSet();
             arg_set = BaseOp.ReturnDataSet(arg_cs.ToString());  
@@ -195,13 +198,13 @@ namespace MasterLogic
            StringBuilder arg_del=new StringBuilder();	            
             arg_del.Append(" update couriersheet set isDel='1' where v00223="); arg_del.Append(arg_csid);
 
-            arg_del.Append(" update t_courier set isDel='1' where v00223="); arg_del.Append(arg_csid);
+            arg_del.Append(";update t_courier set isDel='1' where v00223="); arg_del.Append(arg_csid);
 
-            arg_del.Append(" update c_cs_con set isDel='1' where v00223="); arg_del.Append(arg_csid);
+            arg_del.Append(";update c_cs_con set isDel='1' where v00223="); arg_del.Append(arg_csid);
 
-            arg_del.Append(" update c_cs_addr set isDel='1' where v00223=");arg_del.Append( arg_csid);
-            arg_del.Append(" delete from courier_ba where v00223=");arg_del.Append( arg_csid);
-            arg_del.Append(" delete from ver_co_track where cssubtype=100 and v00223="); arg_del.Append(arg_csid);
+            arg_del.Append(";update c_cs_addr set isDel='1' where v00223=");arg_del.Append( arg_csid);
+            arg_del.Append(";delete from courier_ba where v00223=");arg_del.Append( arg_csid);
+            arg_del.Append(";delete from ver_co_track where cssubtype=100 and v00223="); arg_del.Append(arg_csid);
 
             Result = BaseOp.ExcSql(arg_del.ToString());
             return Result;
@@ -300,7 +303,7 @@ namespace MasterLogic
             Sql.Append(arg_csid);
             Sql.Append("/'||csImgfile WHERE csImgfile IS NOT NULL AND csImgScrPath IS NOT NULL AND v00223=");
             Sql.Append(arg_csid); 
-            Sql.Append("update couriersheet set cslogopath='/files/cs/");
+            Sql.Append(";update couriersheet set cslogopath='/files/cs/");
             Sql.Append(arg_csid);
             Sql.Append("/'||cslogofile WHERE cslogofile IS NOT NULL AND cslogoScrpath IS NOT NULL AND v00223=");
             Sql.Append(arg_csid);
@@ -344,7 +347,7 @@ namespace MasterLogic
                 return ;
             
             long Tableid;
-            Tableid = BaseOp.GetTableId("v00223");
+            Tableid = BaseOp.GetTableId("t_courier");
             StringBuilder arg_what = new StringBuilder();
 
             arg_what.Append("select * from t_courier where v00223=" + csidValue);//表头
