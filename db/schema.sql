@@ -54,3 +54,40 @@ create table ver_co_track (v00223 bigint, cssubtype bigint);
 create table courier_ba (v00223 bigint);
 create table t_ge_courier (v00223 bigint);
 create table upgindoc (v00223 bigint);
+
+-- 客户费用设定 (OparateCsFee)
+create table masterop_receivefee (
+  masterRecFeeID bigint primary key, masterOrgID bigint, masterCustomsID bigint, masterCustomsName varchar(100),
+  masterFormType varchar(50), masterFormTypeID varchar(50), masterFormTypeName varchar(100), masterfeeType varchar(50),
+  masterComID bigint, masterComName varchar(100), masterEXPComID bigint, masterEXPComName varchar(100),
+  masterCustomsFee varchar(50), masterCreateDate datetime, masterCreateBy varchar(50),
+  masterStartDate datetime, masterEndDate datetime, masterState varchar(20));
+create table masterop_receivefee2 (masterRecFeeID bigint);
+create table masterop_recfeetoard (
+  masterRFToardID bigint primary key, masterRecFeeID bigint, masterFeeID bigint, masterToardName varchar(100),
+  masterToardName_en varchar(100), masterFee decimal(18,4), masterUpLimFee decimal(18,4), masterLowLimFee decimal(18,4),
+  masterUnit varchar(50), masterUnitValu varchar(50), masterRemark varchar(200), masterState varchar(20));
+create table masterop_bsfee (
+  masterFeeID bigint primary key, masterFeeName varchar(100), masterFeeName_en varchar(100),
+  masterFeeType varchar(50), masterFee decimal(18,4));
+create table masterbd_bscompany (
+  masterComID bigint primary key, masterOrgID bigint, masterCompType varchar(10), masterCompany varchar(100),
+  masterComName varchar(100), masterComName_EN varchar(100), masterOPType varchar(50), masterUserOPType varchar(50),
+  masterManName varchar(50), masterLocalMan varchar(50), masterLocalMan_EN varchar(50), masterManTel varchar(50),
+  masterManFax varchar(50), masterManEmail varchar(100), masterMobile varchar(50), masterCity varchar(50),
+  masterFax varchar(50), masterOPCity varchar(50), masterOPPlace varchar(100), masterLoadFee varchar(50),
+  masterDischargeFee varchar(50), masterCustomsFee varchar(50), masterTruckFee varchar(50), masterCarFee varchar(50),
+  masterAddr1 varchar(200), masterAddr1_EN varchar(200));
+create table masterbd_bsarea (masterComID bigint);
+create table masterop_bssetfee (
+  masterSetFeeID bigint primary key, masterRecFeeID bigint, masterOrgID bigint, masterFormType varchar(50),
+  masterFormTypeName varchar(100), masterfeeType varchar(50), masterEXPComID bigint, masterEXPComName varchar(100),
+  masterCreateDate datetime, masterCreateBy varchar(50), masterStartDate datetime, masterEndDate datetime);
+create table masterop_bssetgd (
+  masterSetFeeID bigint, masterFeeID bigint, masterToardName varchar(100), masterToardName_en varchar(100),
+  masterFee decimal(18,4), masterUpLimFee decimal(18,4), masterLowLimFee decimal(18,4), masterUnit varchar(50),
+  masterUnitValu varchar(50), masterRemark varchar(200));
+
+-- 费用 (OparateFee)
+create table tb_Fee (FeeId bigint primary key, FeeName varchar(100), Remark varchar(200), FromType bigint, Orgid bigint);
+create table tb_PrjFeeM (PrjFeeId bigint primary key);

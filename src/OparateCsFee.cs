@@ -183,13 +183,13 @@ namespace MasterLogic
             string Myol1 = "";
             Myol1 = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterComID = arb.masterComID" +
                 " set masterop_receivefee.masterCustomsFee = '{0}' " +
-                " where masterbd_bscompany.masterOrgID ={1} and {2}";
+                " where arb.masterOrgID ={1} and {2}";
 
             Myol1 = string.Format(Myol1, SqlText(arg_newprc),BaseOp .Orgid ,arg_where);
             BaseOp.ExcSql(Myol1);
             Myol1 = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterEXPComID = arb.masterComID" + 
                 " set masterop_receivefee.masterCustomsFee = '{0}'" +
-                " where masterbd_bscompany.masterOrgID ={1} and {2}";
+                " where arb.masterOrgID ={1} and {2}";
             Myol1 = string.Format(Myol1, SqlText(arg_newprc), BaseOp.Orgid, arg_where);
             return BaseOp.ExcSql(Myol1);
         }
@@ -198,7 +198,7 @@ namespace MasterLogic
         {            
             string Myol1 = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterEXPComID = arb.masterComID" +
                 " set masterop_receivefee.masterCustomsFee = '{0}'" +
-                " where masterbd_bscompany.masterOrgID ={1} and {2}";
+                " where arb.masterOrgID ={1} and {2}";
             Myol1 = string.Format(Myol1, SqlText(arg_newprc), BaseOp.Orgid, arg_where);
             return BaseOp.ExcSql(Myol1);
         }
