@@ -91,3 +91,37 @@ create table masterop_bssetgd (
 -- 费用 (OparateFee)
 create table tb_Fee (FeeId bigint primary key, FeeName varchar(100), Remark varchar(200), FromType bigint, Orgid bigint);
 create table tb_PrjFeeM (PrjFeeId bigint primary key);
+
+-- PD权单 (OparatePd)
+create table tb_Pd (
+  PdId bigint primary key, Orgid bigint, Status varchar(20), Grosswt decimal(18,4), IsForeign decimal(18,4),
+  Net decimal(18,4), Volume decimal(18,4), InsuranceValue decimal(18,4), IssueDate datetime, MaturityDate datetime,
+  DespatchID datetime, ReceiptTime datetime, CompletingTime datetime, KPEndTime datetime, DepartureDate datetime,
+  DeclareDate datetime, DynCode varchar(50), No varchar(50), TotalBoxNumber varchar(50), CompareInd decimal(18,4),
+  Pkgs varchar(50), Mark varchar(200), IsNeedKP varchar(10), TradeType varchar(50), IsBonded varchar(10),
+  IsForeignStock varchar(10), IOType varchar(10), JyCustType varchar(50), IssuingBank varchar(100), IsSend varchar(10),
+  SentBirdInd varchar(10), FinanceInd varchar(10), FinanceName varchar(100), FinanceVoucherInd varchar(10),
+  FinanceVoucher varchar(100), CertifyClsInd varchar(10), WaybillID varchar(50), FreightCode varchar(50),
+  InsuranceCode varchar(50), InsuranceDocletter varchar(100), ShippingID varchar(50), EntryID varchar(50),
+  EntryName varchar(100));
+create table tb_PdPic (
+  PdPicId bigint primary key, PdId bigint, Status varchar(20), Type varchar(50), Path varchar(200),
+  PicName varchar(100), Pic longblob, IsLocked varchar(10), IsSend varchar(10), Remark varchar(200));
+
+-- 收汇核销 (OparateRevExchage)
+create table tb_RevExchange (RevExchageId bigint primary key, Orgid bigint, TradeNo varchar(50), Status varchar(20));
+
+-- 报关清单 (OparateTrade)
+create table F_DeclareHeader (
+  ID bigint primary key, OrgID bigint, Status bigint, TradeDate datetime, RegisterDate datetime, WhsID varchar(50),
+  VenderID varchar(50), vendorid bigint, BuyerID varchar(50), DecBookNo varchar(50), HandBookNo varchar(50),
+  DecType varchar(50), PortNoD varchar(50), PortNoE varchar(50), ShipNode varchar(50), TradeMode varchar(50),
+  MoveType varchar(50), MoveCode varchar(50), ExportState varchar(50), Remark varchar(200), Creator varchar(50),
+  Modifier varchar(50), OrgVenderType varchar(50), Lvl bigint);
+create table F_DeclareItem (
+  ID bigint primary key, MID bigint, orgid bigint, lineno bigint, skuid bigint, sku varchar(50), checkno varchar(50),
+  declareqty decimal(18,4), decltotal decimal(18,4), currentcode varchar(20), unit varchar(20), totalamt decimal(18,4));
+create table F_DeclareLog (ID bigint primary key, MID bigint);
+create table f_vendor (vendorid bigint, orgid bigint, VendorNo varchar(50));
+create table F_declarecolumn (columnno bigint, OrgVenderType varchar(50), orgid bigint);
+create table F_SKU (skuid bigint, orgid bigint, ShopSku varchar(50));

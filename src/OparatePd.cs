@@ -11,7 +11,7 @@ namespace MasterLogic
 	{
 		public int isExist(string Arg_pdno)//判读PD是否已经存在 0不存在 反之存在
 		{
-			StringBuilder strSql=new StringBuilder("select Count(*) from tb_Pd where pdno='");
+			StringBuilder strSql=new StringBuilder("select Count(*) from tb_Pd where No='");
 			strSql.Append(Arg_pdno==null ? null : Arg_pdno.Replace("'","''"));
 			strSql.Append("' and Orgid=");
 			strSql.Append(BaseOp.Orgid);

@@ -85,8 +85,9 @@ namespace MasterLogic
         public DataSet InsertTrade()
         {
             StringBuilder SQLstr = new StringBuilder(" select * from F_DeclareHeader where 1<>1");
-            SQLstr.Append(" union all ");
-            SQLstr.Append(" select * from F_DeclareItem where 1<>1");
+            SQLstr.Append(";");
+            SQLstr.Append(" select * from F_DeclareItem where 1<>1;");
+            SQLstr.Append(" select * from F_DeclareLog where 1<>1");
             DataSet retSet = BaseOp.ReturnDataSet(SQLstr.ToString());
             DataRow myRow = retSet.Tables[0].NewRow();
             long ID = BaseOp.GetTableId("F_DeclareHeader");
@@ -126,9 +127,9 @@ namespace MasterLogic
             StringBuilder sb = new StringBuilder();
             sb.Append(" Delete from F_DeclareHeader where ID =");
             sb.Append(arg_Tradeid);
-            sb.Append(" and (SELECT count(1) FROM  F_declarecolumn where F_declarecolumn.columnno = F_DeclareHeader.id and f_declarecolumn.OrgVenderType = f_DeclareHeader.OrgVenderType and f_declarecolumn.orgid = f_DeclareHeader.orgid) = 0   Delete from F_DeclareItem where MID =");
+            sb.Append(" and (SELECT count(1) FROM  F_declarecolumn where F_declarecolumn.columnno = F_DeclareHeader.id and f_declarecolumn.OrgVenderType = f_DeclareHeader.OrgVenderType and f_declarecolumn.orgid = f_DeclareHeader.orgid) = 0;  Delete from F_DeclareItem where MID =");
             sb.Append(arg_Tradeid);
-            sb.Append("   Delete from F_DeclareLog where MID =");
+            sb.Append(";  Delete from F_DeclareLog where MID =");
             sb.Append(arg_Tradeid);
             iSucceed = BaseOp.ExcSql(sb.ToString());
             return iSucceed;
