@@ -125,3 +125,16 @@ create table F_DeclareLog (ID bigint primary key, MID bigint);
 create table f_vendor (vendorid bigint, orgid bigint, VendorNo varchar(50));
 create table F_declarecolumn (columnno bigint, OrgVenderType varchar(50), orgid bigint);
 create table F_SKU (skuid bigint, orgid bigint, ShopSku varchar(50));
+
+-- 车辆 (OparateVoiture)
+create table Voiture (
+  VoitureID bigint primary key, Orgid bigint, Carno varchar(50), BiaoTH varchar(50), LastModified datetime,
+  OprState varchar(20), AirBagNum bigint, HuoID varchar(50), SeatNo bigint, InTime datetime, OutTime datetime,
+  CurWhs varchar(50), EgnieNo varchar(50), Ownedby bigint, Type varchar(20), Voitype varchar(50), OwnName varchar(50),
+  Remark varchar(200), QYearD varchar(10), QMonth varchar(10), CheckDY varchar(50), Inluo varchar(50), Diao varchar(50),
+  Cre varchar(50), Bao varchar(50), baoxianF decimal(18,4), Bzhong varchar(50), bxxian varchar(50), SYdate datetime);
+create table Voiture_Att (ID bigint primary key, Voitureid bigint);
+create table depandrule (
+  menuid varchar(50), rule varchar(50), name varchar(50), prefix varchar(20), code varchar(50),
+  valD datetime, valI bigint, value varchar(50));
+create table AuthTable (UserID bigint, TableName varchar(50), TableID bigint);

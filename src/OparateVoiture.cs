@@ -36,7 +36,7 @@ namespace MasterLogic
 
             if (BaseClient.GetBaseData.UserCs.Rows.Count > 0)
             {
-                sb.Append(" and Ownedby =" + BaseClient.BaseOp.Userid.ToString() + "  and (select exists(select 1 from AuthTable where UserID=" + BaseClient.BaseOp.Userid.ToString() + " and TableName='Voiture' and TableID=Voitureid limit 0,1)) = 1)");
+                sb.Append(" and Ownedby =" + BaseClient.BaseOp.Userid.ToString() + "  and (select exists(select 1 from AuthTable where UserID=" + BaseClient.BaseOp.Userid.ToString() + " and TableName='Voiture' and TableID=Voitureid limit 0,1)) = 1");
             }
 
             return sb.Insert(0, arg_where).ToString();
@@ -60,7 +60,7 @@ namespace MasterLogic
         public DataSet InsertRow()
         {
             Int64 NewCode = 0;
-            StringBuilder comsql = new StringBuilder("Select VoitureID,BiaoTH,Orgid,LastModified,OprState,AirBagNum,HuoID,SeatNo,InTime,OutTime,CurWhs,EgnieNo,Ownedby,Type,Voitype,OwnName,Remark,QYearD,QMonth,CheckDY,Inluo,Diao,Cre,Bao,baoxianF,Bzhong,bxxian,SYdate from Voiture Where 1=2");
+            StringBuilder comsql = new StringBuilder("Select VoitureID,BiaoTH,Orgid,LastModified,OprState,Carno,AirBagNum,HuoID,SeatNo,InTime,OutTime,CurWhs,EgnieNo,Ownedby,Type,Voitype,OwnName,Remark,QYearD,QMonth,CheckDY,Inluo,Diao,Cre,Bao,baoxianF,Bzhong,bxxian,SYdate from Voiture Where 1=2");
             comsql.Append("; Select rule,name,prefix,code,valD,value from depandrule where menuid='Voiture'");
 
             DataSet Mset = BaseClient.BaseOp.ReturnDataSet(comsql.ToString());
@@ -142,7 +142,7 @@ namespace MasterLogic
         /// <returns></returns>
         public int Approve(Int64 arg_VoitureID, string arg_approve)
         {
-            string str = "Update Voiture set Opstate='" + (arg_approve ?? "").Replace("'", "''") + "' Where VoitureID=" + arg_VoitureID.ToString();
+            string str = "Update Voiture set OprState='" + (arg_approve ?? "").Replace("'", "''") + "' Where VoitureID=" + arg_VoitureID.ToString();
             return BaseClient.BaseOp.ExcSql(str);
         }
 
@@ -154,7 +154,7 @@ namespace MasterLogic
         /// <returns></returns>
         public int Cancle(Int64 arg_VoitureID, string arg_Use)
         {
-            string str = "Update Voiture set Opstate='" + (arg_Use ?? "").Replace("'", "''") + "' Where VoitureID=" + arg_VoitureID.ToString();
+            string str = "Update Voiture set OprState='" + (arg_Use ?? "").Replace("'", "''") + "' Where VoitureID=" + arg_VoitureID.ToString();
             return BaseClient.BaseOp.ExcSql(str);
         }
         /// <summary>
