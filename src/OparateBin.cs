@@ -174,7 +174,7 @@ namespace MasterLogic
         public void UpDataBinNo(string newBinNo, string oldBinNo)
         {
             StringBuilder sb = new StringBuilder(" update F_Bin set Orderno =   case when EXISTS ");
-            sb.Append( " (select 1 from f_otask where locationno = '{0}' and status<2 and orgid = {2}) then {0} ELSE {1} END where BinNo = '{0}' and orgid = {2}");
+            sb.Append( " (select 1 from f_otask where locationno = '{0}' and status<2 and orgid = {2}) then '{0}' ELSE '{1}' END where BinNo = '{0}' and orgid = {2}");
             BaseOp.ExcSql(string.Format(sb.ToString(),EscapeSql(newBinNo),EscapeSql(oldBinNo),BaseOp.Orgid));
         }
 

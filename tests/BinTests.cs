@@ -14,26 +14,26 @@ namespace MasterLogic.Tests
             long whsid = BaseOp.Orgid;
             BaseOp.ExcSql("insert into f_warehouseZone (ZoneID, OrgID, ZoneNo) values (" + BaseOp.Orgid + "," + BaseOp.Orgid + ",'Z1')");
             DataSet first = bin.InsertBin(whsid, BaseOp.Orgid);
-            first.Tables[0].Rows[0]["BinNo"] = "101";
+            first.Tables[0].Rows[0]["BinNo"] = "A-01";
             Assert.Equal(1, bin.SaveData(first));
             DataTable second = bin.InsertBin(whsid, BaseOp.Orgid).Tables[0];
-            second.Rows[0]["BinNo"] = "102";
+            second.Rows[0]["BinNo"] = "0102";
             Assert.Equal(1, bin.SaveData(second));
             long id = (long)second.Rows[0]["BinID"];
 
-            Assert.Equal(1, bin.isExist("101"));
+            Assert.Equal(1, bin.isExist("A-01"));
             foreach (DataSet list in new[] { bin.RetrieveList(), bin.RetrieveList(whsid), bin.RetrieveList(whsid, "BinNo") })
             {
                 Assert.Equal(2, list.Tables[0].Rows.Count);
                 Assert.Equal("Z1", list.Tables[0].Rows[0]["ZoneNo"]);
             }
-            Assert.Equal("102", bin.RetrieveBin(id).Tables[0].Rows[0]["BinNo"]);
+            Assert.Equal("0102", bin.RetrieveBin(id).Tables[0].Rows[0]["BinNo"]);
 
-            BaseOp.ExcSql("insert into f_otask (locationno, status, orgid) values ('101', 1, " + BaseOp.Orgid + ")");
-            bin.UpDataBinNo("101", "100");
-            bin.UpDataBinNo("102", "100");
-            Assert.Equal("101", bin.RetrieveList(whsid, "").Tables[0].Select("BinNo='101'")[0]["Orderno"]);
-            Assert.Equal("100", bin.RetrieveBin(id).Tables[0].Rows[0]["Orderno"]);
+            BaseOp.ExcSql("insert into f_otask (locationno, status, orgid) values ('A-01', 1, " + BaseOp.Orgid + ")");
+            bin.UpDataBinNo("A-01", "A-00");
+            bin.UpDataBinNo("0102", "0100");
+            Assert.Equal("A-01", bin.RetrieveList(whsid, "").Tables[0].Select("BinNo='A-01'")[0]["Orderno"]);
+            Assert.Equal("0100", bin.RetrieveBin(id).Tables[0].Rows[0]["Orderno"]);
 
             Assert.Equal(1, bin.DelRow(id.ToString()));
             Assert.Equal(1L, bin.RetrieveBin(id).Tables[0].Rows[0]["isdelete"]);
