@@ -42,10 +42,10 @@ create table t_courier (
   cstel varchar(50), d007 varchar(50), d009 varchar(50), d0099 varchar(50), d0102 varchar(50),
   d0103 varchar(50), d0104 varchar(50), d0105 varchar(50), d0106 varchar(50), d0107 varchar(50),
   d0108 varchar(50), d0109 varchar(50), d0110 varchar(50), d0111 varchar(50), mnemonic varchar(50),
-  v00223id bigint, isuse varchar(10), isDel varchar(10), csImgfile varchar(200), csImgScrPath varchar(200),
+  v00223id bigint, isDel varchar(10), csImgfile varchar(200), csImgScrPath varchar(200),
   csImgPath varchar(300), cslogofile varchar(200), cslogoScrpath varchar(200), cslogopath varchar(300));
 create view c_cs_ba as select t_courier.*, orgid as d001, 100 as cssubtype from t_courier;
-create view couriersheet as select * from t_courier;
+create view couriersheet as select t_courier.*, d004 as isuse from t_courier;
 create table c_cs_addr (a002231 bigint primary key, v00223 bigint, isDel varchar(10));
 create table c_cs_attr (R00223 bigint primary key, v00223 bigint);
 create table c_cs_con (L00223 bigint primary key, v00223 bigint, isDel varchar(10));

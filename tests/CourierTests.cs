@@ -61,7 +61,9 @@ namespace MasterLogic.Tests
         {
             long id = NewCompany("中通");
             Assert.True(client.StopCs(id, "0"));
-            Assert.Equal("0", client.RetrieveCs(id).Tables[0].Rows[0]["isuse"]);
+            Assert.Equal("停用", client.RetrieveCsList("100", "").Select("名称='中通'")[0]["状态"]);
+            Assert.True(client.StopCs(id, "1"));
+            Assert.Equal("启用", client.RetrieveCsList("100", "").Select("名称='中通'")[0]["状态"]);
             Assert.False(client.StopCs(-1, "0"));
 
             Assert.False(client.isCanDel(id));
