@@ -61,7 +61,7 @@ namespace MasterLogic
         {
             Int64 NewCode = 0;
             StringBuilder comsql = new StringBuilder("Select VoitureID,BiaoTH,Orgid,LastModified,OprState,Carno,AirBagNum,HuoID,SeatNo,InTime,OutTime,CurWhs,EgnieNo,Ownedby,Type,Voitype,OwnName,Remark,QYearD,QMonth,CheckDY,Inluo,Diao,Cre,Bao,baoxianF,Bzhong,bxxian,SYdate from Voiture Where 1=2");
-            comsql.Append("; Select rule,name,prefix,code,valD,value from depandrule where menuid='Voiture'");
+            comsql.Append("; Select rule,name,prefix,code,valD,value from depandrule where menuid='Voiture'; select * from Voiture_Att where 1=2");
 
             DataSet Mset = BaseClient.BaseOp.ReturnDataSet(comsql.ToString());
             DataRow Vrow = Mset.Tables[0].NewRow();
@@ -120,7 +120,7 @@ namespace MasterLogic
 
             StringBuilder TSql = new StringBuilder();
             TSql.Append(BaseClient.BaseOp.ReturnSaveSql(Arg_Set.Tables[0], "Voiture", "VoitureID"));
-            TSql.Append(BaseClient.BaseOp.ReturnSaveSql(Arg_Set.Tables[1], "Voiture_Att", "ID"));
+            TSql.Append(BaseClient.BaseOp.ReturnSaveSql(Arg_Set.Tables[2], "Voiture_Att", "ID"));
 
             if (TSql.Length > 0)
             {

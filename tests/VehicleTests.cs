@@ -25,15 +25,20 @@ namespace MasterLogic.Tests
             Assert.Single(voiture.InsertRow().Tables[1].Select("rule='CarRule" + BaseOp.Orgid + "'"));
             string carno = "京A'" + BaseOp.Orgid;
             Assert.Equal(0, voiture.isExistCarno(carno));
-            long id = NewVehicle(carno);
+            DataSet set = voiture.InsertRow();
+            long id = (long)set.Tables[0].Rows[0]["VoitureID"];
+            set.Tables[0].Rows[0]["Carno"] = carno;
+            set.Tables[2].Rows.Add(BaseOp.GetTableId("Voiture_Att"), id);
+            Assert.Equal(2, voiture.SaveData(set));
             Assert.Equal(1, voiture.isExistCarno(carno));
 
-            BaseOp.ExcSql("insert into Voiture_Att (ID, Voitureid) values (" + id + "," + id + ")");
-            DataSet set = voiture.RetrieveRow(id);
+            set = voiture.RetrieveRow(id);
             Assert.Equal(carno, set.Tables[0].Rows[0]["Carno"]);
             Assert.Equal("新建", set.Tables[0].Rows[0]["OprState"]);
             Assert.NotEmpty(set.Tables[1].Rows);
-            Assert.Single(set.Tables[2].Rows);
+            set.Tables[2].Rows.Add(BaseOp.GetTableId("Voiture_Att"), id);
+            Assert.Equal(1, voiture.SaveData(set));
+            Assert.Equal(2, voiture.RetrieveRow(id).Tables[2].Rows.Count);
         }
 
         [Fact]
