@@ -77,7 +77,7 @@ namespace MasterLogic
         //return 费用名称
         public DataTable GetFeeName()
         {
-            string Myol1 = "select masterFeeID,masterFeeName,masterFeeName_en from masterop_bsfee where masterfeeType = '{0}' ";
+            string Myol1 = "select masterFeeID,masterFeeName,masterFeeName_en from masterop_bsfee ";
             return BaseOp.FeeName = BaseOp.ReturnDataTable(Myol1);
         }
         //保存

@@ -101,8 +101,9 @@ namespace MasterLogic.Tests
             Assert.Single(cs.Select("masterComName='客户" + BaseOp.Orgid + "'"));
             Assert.Empty(cs.Select("masterComName='承运" + BaseOp.Orgid + "'"));
             Assert.Equal(2, csfee.GetArea(customer.ToString()).Rows.Count);
-            DataTable names = csfee.GetFeeName();
-            Assert.Same(names, BaseOp.FeeName);
+            foreach (long id in new[] { Fee("1"), Fee("2") })
+                Assert.Equal("fee", csfee.GetFeeName().Select("masterFeeID=" + id)[0]["masterFeeName"]);
+            Assert.Same(csfee.GetFeeName(), BaseOp.FeeName);
         }
 
         [Fact]
