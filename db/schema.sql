@@ -58,7 +58,7 @@ create table upgindoc (v00223 bigint);
 -- 客户费用设定 (OparateCsFee)
 create table masterop_receivefee (
   masterRecFeeID bigint primary key, masterOrgID bigint, masterCustomsID bigint, masterCustomsName varchar(100),
-  masterFormType varchar(50), masterFormTypeID varchar(50), masterFormTypeName varchar(100), masterfeeType varchar(50),
+  masterFormType varchar(50), masterFormTypeName varchar(100), masterfeeType varchar(50),
   masterComID bigint, masterComName varchar(100), masterEXPComID bigint, masterEXPComName varchar(100),
   masterCustomsFee varchar(50), masterCreateDate datetime, masterCreateBy varchar(50),
   masterStartDate datetime, masterEndDate datetime, masterState varchar(20));
@@ -80,7 +80,7 @@ create table masterbd_bscompany (
   masterAddr1 varchar(200), masterAddr1_EN varchar(200));
 create table masterbd_bsarea (masterComID bigint);
 create table masterop_bssetfee (
-  masterSetFeeID bigint primary key, masterRecFeeID bigint, masterOrgID bigint, masterFormType varchar(50),
+  masterSetFeeID bigint primary key, masterOrgID bigint, masterFormType varchar(50),
   masterFormTypeName varchar(100), masterfeeType varchar(50), masterEXPComID bigint, masterEXPComName varchar(100),
   masterCreateDate datetime, masterCreateBy varchar(50), masterStartDate datetime, masterEndDate datetime);
 create table masterop_bssetgd (

@@ -16,7 +16,7 @@ namespace MasterLogic
         {
             string Myol1 = "";
             Myol1 = "select count(*) from masterop_receivefee where masterop_receivefee.masterCustomsID = {0}" + 
-                " and masterop_receivefee.masterFormTypeID = '{1}' " +
+                " and masterop_receivefee.masterFormType = '{1}' " +
                 " and masterop_receivefee.masterOrgID = {2}";
             Myol1 = string.Format(Myol1, arg_csid.ToString(), SqlText(arg_fromtype),BaseOp .Orgid.ToString ());
             return int.Parse(BaseOp.ReturnValu(Myol1));
@@ -69,7 +69,7 @@ namespace MasterLogic
         public int DelRow(long arg_csid, string arg_fromtype)
         {
             StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append("delete from masterop_receivefee where masterop_receivefee.masterFormTypeID= '{0}'");
+            Myol1.Append("delete from masterop_receivefee where masterop_receivefee.masterFormType= '{0}'");
             Myol1.Append(" and masterop_receivefee.masterCustomsID = {1}");
             Myol1.Append(" and masterOrgID = {2}");
             return BaseOp.ExcSql(string.Format(Myol1.ToString(), SqlText(arg_fromtype), arg_csid.ToString(), BaseOp.Orgid));
@@ -119,7 +119,7 @@ namespace MasterLogic
             {
                 rrow = arg_Myset.Tables[0].NewRow();
                 tmpfeeid = BaseOp.GetTableId("masterop_receivefee");
-                temfeeid = rowA["masterRecFeeID"].ToString();
+                temfeeid = rowA["masterSetFeeID"].ToString();
                 rrow["masterRecFeeID"] = tmpfeeid;//新产生的id
                 tmpfeetype = rowA["masterfeeType"].ToString();
                 rrow["masterfeeType"] = tmpfeetype;

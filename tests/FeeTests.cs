@@ -31,7 +31,6 @@ namespace MasterLogic.Tests
             row["masterOrgID"] = BaseOp.Orgid;
             row["masterCustomsID"] = customer;
             row["masterFormType"] = "A";
-            row["masterFormTypeID"] = "A";
             row["masterComID"] = com;
             row["masterEXPComID"] = expcom;
             set.Tables[0].Rows.Add(row);
