@@ -129,8 +129,9 @@ namespace MasterLogic
             sb.Append(arg_Tradeid);
             sb.Append(" and (SELECT count(1) FROM  F_declarecolumn where F_declarecolumn.columnno = F_DeclareHeader.id and f_declarecolumn.OrgVenderType = f_DeclareHeader.OrgVenderType and f_declarecolumn.orgid = f_DeclareHeader.orgid) = 0;  Delete from F_DeclareItem where MID =");
             sb.Append(arg_Tradeid);
-            sb.Append(";  Delete from F_DeclareLog where MID =");
+            sb.Append(" and not exists (select 1 from F_DeclareHeader where ID = F_DeclareItem.MID);  Delete from F_DeclareLog where MID =");
             sb.Append(arg_Tradeid);
+            sb.Append(" and not exists (select 1 from F_DeclareHeader where ID = F_DeclareLog.MID)");
             iSucceed = BaseOp.ExcSql(sb.ToString());
             return iSucceed;
         }

@@ -84,13 +84,11 @@ namespace MasterLogic.Tests
             Assert.Equal("S-4", memo.Rows[0]["ShopSku"]);
 
             BaseOp.ExcSql("insert into F_declarecolumn (columnno, OrgVenderType, orgid) values (" + id + ",'V'," + org + ")");
-            Assert.Equal(3, trade.DelTrade(id));
+            Assert.Equal(0, trade.DelTrade(id));
             opened = trade.RetrieveTrade(id);
-            Assert.Single(opened.Tables[0].Rows);
-            Assert.Empty(opened.Tables[1].Rows);
-            Assert.Empty(opened.Tables[2].Rows);
+            Assert.Equal(new[] { 1, 2, 1 }, new[] { opened.Tables[0].Rows.Count, opened.Tables[1].Rows.Count, opened.Tables[2].Rows.Count });
             BaseOp.ExcSql("delete from F_declarecolumn where columnno=" + id);
-            Assert.Equal(1, trade.DelTrade(id));
+            Assert.Equal(4, trade.DelTrade(id));
             Assert.Equal(0, trade.IsExistTradeno("D'1"));
         }
 
