@@ -59,6 +59,8 @@ namespace MasterLogic
             SQLStr.Append(") ");
             SQLStr.Append(" left outer join f_warehouseZone v on (b.orgid=v.orgid and b.ZoneID =v.ZoneID ) where b.whsid=");
             SQLStr.Append(arg_whsid);
+            if (!string.IsNullOrEmpty(arg_sort))
+                SQLStr.Append(" order by " + arg_sort);
             return BaseOp.ReturnDataSet(SQLStr.ToString());
         }
 
@@ -203,7 +205,7 @@ namespace MasterLogic
             }
             catch (Exception err)
             {
-                return 1;
+                return 0;
             }
         }
     }

@@ -35,6 +35,7 @@ namespace MasterLogic.Tests
             Assert.Equal("A-01", bin.RetrieveList(whsid, "").Tables[0].Select("BinNo='A-01'")[0]["Orderno"]);
             Assert.Equal("0100", bin.RetrieveBin(id).Tables[0].Rows[0]["Orderno"]);
 
+            Assert.Equal(0, bin.DelRow("B-1"));
             Assert.Equal(1, bin.DelRow(id.ToString()));
             Assert.Equal(1L, bin.RetrieveBin(id).Tables[0].Rows[0]["isdelete"]);
             Assert.Equal(1, bin.DelBin(id));
