@@ -137,7 +137,7 @@ namespace MasterLogic
                 rrow["masterCreateBy"] = rowA["masterCreateBy"];//创建人
                 rrow["masterStartDate"] = rowA["masterStartDate"];//开始时间
                 rrow["masterEndDate"] = rowA["masterEndDate"];//结束时间
-                rrow[ResourceStrings.StringLookup.D75ygOBQH(11682)] = rowA[ResourceStrings.StringLookup.D75ygOBQH(11682)];
+                rrow[ResourceStrings.StringLookup.GetString(11682)] = rowA[ResourceStrings.StringLookup.GetString(11682)];
                 rrow["masterCustomsID"] = arg_csid;//客户编号
                 rrow["masterCustomsName"] = arg_csname;//客户名称
                 rrow["masterState"] = "INUSE";
@@ -157,8 +157,8 @@ namespace MasterLogic
                     rrow2["masterUnit"] = rowB["masterUnit"];
                     rrow2["masterUnitValu"] = rowB["masterUnitValu"];
                     rrow2["masterRemark"] = rowB["masterRemark"];
-                    rrow2[ResourceStrings.StringLookup.D75ygOBQH(11920)] = rowB[ResourceStrings.StringLookup.D75ygOBQH(11920)];
-                    rrow2[ResourceStrings.StringLookup.D75ygOBQH(11940)] = rowB[ResourceStrings.StringLookup.D75ygOBQH(11940)];
+                    rrow2[ResourceStrings.StringLookup.GetString(11920)] = rowB[ResourceStrings.StringLookup.GetString(11920)];
+                    rrow2[ResourceStrings.StringLookup.GetString(11940)] = rowB[ResourceStrings.StringLookup.GetString(11940)];
                     rrow2["masterState"] = "INUSE";
                     arg_Myset.Tables[1].Rows.Add(rrow2);
                 }

@@ -15,11 +15,11 @@ namespace MasterLogic
         public int IsExist(string Arg_Tradeno)
         {
             StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(0));
+            Myol1.Append(ResourceStrings.StringLookup.GetString(0));
             Myol1.Append(Arg_Tradeno);
-            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(124));
+            Myol1.Append(ResourceStrings.StringLookup.GetString(124));
             Myol1.Append(BaseOp.Orgid);
-            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(152));
+            Myol1.Append(ResourceStrings.StringLookup.GetString(152));
             return int.Parse(BaseOp.ReturnValu(Myol1.ToString()));
         }
 
@@ -29,12 +29,12 @@ namespace MasterLogic
         /// <param name="arg_table"> 要初始化的Table </param>
         private void IniTable(DataTable arg_table)
         {
-            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(184), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(198)));
-            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(228), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(254)));
-            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(282), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(254)));
-            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(296), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(254)));
-            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(312), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(198)));
-            arg_table.Columns.Add(ResourceStrings.StringLookup.D75ygOBQH(330), Type.GetType(ResourceStrings.StringLookup.D75ygOBQH(198)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.GetString(184), Type.GetType(ResourceStrings.StringLookup.GetString(198)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.GetString(228), Type.GetType(ResourceStrings.StringLookup.GetString(254)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.GetString(282), Type.GetType(ResourceStrings.StringLookup.GetString(254)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.GetString(296), Type.GetType(ResourceStrings.StringLookup.GetString(254)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.GetString(312), Type.GetType(ResourceStrings.StringLookup.GetString(198)));
+            arg_table.Columns.Add(ResourceStrings.StringLookup.GetString(330), Type.GetType(ResourceStrings.StringLookup.GetString(198)));
         }
         /// <summary>
         /// 插入
@@ -47,10 +47,10 @@ namespace MasterLogic
             IniTable(tmpt);
             NewData.Tables.Add(tmpt);
             DataRow row = tmpt.NewRow();
-            tmpid = BaseOp.GetTableId(ResourceStrings.StringLookup.D75ygOBQH(352));
-            row[ResourceStrings.StringLookup.D75ygOBQH(374)] = tmpid;
-            row[ResourceStrings.StringLookup.D75ygOBQH(184)] = ResourceStrings.StringLookup.D75ygOBQH(400);
-            row[ResourceStrings.StringLookup.D75ygOBQH(282)] = BaseOp.Orgid;
+            tmpid = BaseOp.GetTableId(ResourceStrings.StringLookup.GetString(352));
+            row[ResourceStrings.StringLookup.GetString(374)] = tmpid;
+            row[ResourceStrings.StringLookup.GetString(184)] = ResourceStrings.StringLookup.GetString(400);
+            row[ResourceStrings.StringLookup.GetString(282)] = BaseOp.Orgid;
             tmpt.Rows.Add(row);
             return NewData;
         }
@@ -61,10 +61,10 @@ namespace MasterLogic
         public DataTable RetrieveList(string arg_where)
         {
             StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(406));
+            Myol1.Append(ResourceStrings.StringLookup.GetString(406));
             Myol1.Append(BaseOp.Orgid);
             Myol1.Append(arg_where);
-            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(482));
+            Myol1.Append(ResourceStrings.StringLookup.GetString(482));
             return BaseOp.ReturnDataTable(Myol1.ToString());
         }
 
@@ -76,7 +76,7 @@ namespace MasterLogic
         {
             int rev;
             StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(516));
+            Myol1.Append(ResourceStrings.StringLookup.GetString(516));
             Myol1.Append(arg_ShareDataid);
             rev = BaseOp.ExcSql(Myol1.ToString());
             return rev;
@@ -90,7 +90,7 @@ namespace MasterLogic
         {
             StringBuilder Myol1 = new StringBuilder();
 
-            Myol1.Append(ResourceStrings.StringLookup.D75ygOBQH(620));
+            Myol1.Append(ResourceStrings.StringLookup.GetString(620));
             Myol1.Append(Arg_ShareDataid);
 
             DataSet MyDataSet = new DataSet();
@@ -105,7 +105,7 @@ namespace MasterLogic
         public int SaveData(DataSet Arg_Set)
         {
             int mintResult = 0;
-            mintResult = BaseOp.PublicSaveData(Arg_Set.Tables[0], ResourceStrings.StringLookup.D75ygOBQH(352), ResourceStrings.StringLookup.D75ygOBQH(374));
+            mintResult = BaseOp.PublicSaveData(Arg_Set.Tables[0], ResourceStrings.StringLookup.GetString(352), ResourceStrings.StringLookup.GetString(374));
             if (mintResult > 0)
             {
                 Arg_Set.AcceptChanges();
@@ -116,7 +116,7 @@ namespace MasterLogic
 
         public DataTable ReturnOrgName()
         {
-            return BaseOp.ReturnDataTable(ResourceStrings.StringLookup.D75ygOBQH(710) + BaseOp.Orgid.ToString());
+            return BaseOp.ReturnDataTable(ResourceStrings.StringLookup.GetString(710) + BaseOp.Orgid.ToString());
         }
     }
 }

@@ -10,10 +10,5 @@ namespace ResourceStrings
         {
             throw new NotSupportedException("The hidden string table (string " + id + ") is not part of this source.");
         }
-
-        public static string D75ygOBQH(int id)
-        {
-            return GetString(id);
-        }
     }
 }
