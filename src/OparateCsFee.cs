@@ -14,71 +14,71 @@ namespace MasterLogic
         /// </summary>
         public int IsExist(long arg_csid, string arg_fromtype)
         {
-            string Myol1 = "";
-            Myol1 = "select count(*) from masterop_receivefee where masterop_receivefee.masterCustomsID = {0}" + 
+            string sql = "";
+            sql = "select count(*) from masterop_receivefee where masterop_receivefee.masterCustomsID = {0}" + 
                 " and masterop_receivefee.masterFormType = '{1}' " +
                 " and masterop_receivefee.masterOrgID = {2}";
-            Myol1 = string.Format(Myol1, arg_csid.ToString(), SqlText(arg_fromtype),BaseOp .Orgid.ToString ());
-            return int.Parse(BaseOp.ReturnValu(Myol1));
+            sql = string.Format(sql, arg_csid.ToString(), SqlText(arg_fromtype),BaseOp .Orgid.ToString ());
+            return int.Parse(BaseOp.ReturnValu(sql));
         }
         //公司列表／应收费用的列表
         public DataSet RetrieveList(string arg_fromtype,string arg_feetype)
         {
-            StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append ("select arc.masterFee,arf.masterRecfeeID,arp.masterComID,arp.masterComName,'0' as newComFee from masterbd_bscompany as arp  ");
-            Myol1.Append(" left join masterop_receivefee as ara ");
+            StringBuilder sql = new StringBuilder();
+            sql.Append ("select arc.masterFee,arf.masterRecfeeID,arp.masterComID,arp.masterComName,'0' as newComFee from masterbd_bscompany as arp  ");
+            sql.Append(" left join masterop_receivefee as ara ");
             if (arg_feetype == "Receive")
             {
-                Myol1.Append(" on  ara.masterComID = arp.masterComID ");
+                sql.Append(" on  ara.masterComID = arp.masterComID ");
             }
             else
             {
-                Myol1.Append(" on  ara.masterEXPComID = arp.masterComID ");
+                sql.Append(" on  ara.masterEXPComID = arp.masterComID ");
             }
-            Myol1.Append(" left join masterop_recfeetoard as arf ");
-            Myol1.Append(" on arf.masterRecFeeID = ara.masterRecFeeID ");
-            Myol1.Append(" left join masterop_bsfee as arc ");
-            Myol1.Append(" on arf.masterFeeID = arc.masterFeeID ");
-            Myol1.Append(" where arp.masterCompType = '9' ");
-            Myol1.Append(" and ara.masterFormType = '{0}' ");
-            Myol1.Append(" and arc.masterFeeType = '{1}' ");
-            Myol1.Append(" and ara.masterOrgID = {2}");
-            Myol1.Append(" Union");
-            Myol1.Append(" select arc.masterFee,arf.masterRecfeeID,arc.masterfeeid as masterComID,arc.MasterFeeName as masterComName,'0' as newComFee from masterop_bsfee as arc ");
-            Myol1.Append(" left join masterop_receivefee as ara ");
-            Myol1.Append(" on  ara.masterRecFeeID = arc.masterFeeID ");
-            Myol1.Append(" left join masterop_recfeetoard as arf ");
-            Myol1.Append(" on arf.masterRecFeeID = ara.masterRecFeeID ");
-            Myol1.Append(" where arc.masterfeeType = 'f' ");
-            Myol1.Append(" and ara.masterFormType = '{0}' ");
-            Myol1.Append(" and ara.masterOrgID = {2}");
-            return BaseOp.ReturnDataSet(string.Format(Myol1.ToString(), SqlText(arg_fromtype), SqlText(arg_feetype), BaseOp.Orgid));
+            sql.Append(" left join masterop_recfeetoard as arf ");
+            sql.Append(" on arf.masterRecFeeID = ara.masterRecFeeID ");
+            sql.Append(" left join masterop_bsfee as arc ");
+            sql.Append(" on arf.masterFeeID = arc.masterFeeID ");
+            sql.Append(" where arp.masterCompType = '9' ");
+            sql.Append(" and ara.masterFormType = '{0}' ");
+            sql.Append(" and arc.masterFeeType = '{1}' ");
+            sql.Append(" and ara.masterOrgID = {2}");
+            sql.Append(" Union");
+            sql.Append(" select arc.masterFee,arf.masterRecfeeID,arc.masterfeeid as masterComID,arc.MasterFeeName as masterComName,'0' as newComFee from masterop_bsfee as arc ");
+            sql.Append(" left join masterop_receivefee as ara ");
+            sql.Append(" on  ara.masterRecFeeID = arc.masterFeeID ");
+            sql.Append(" left join masterop_recfeetoard as arf ");
+            sql.Append(" on arf.masterRecFeeID = ara.masterRecFeeID ");
+            sql.Append(" where arc.masterfeeType = 'f' ");
+            sql.Append(" and ara.masterFormType = '{0}' ");
+            sql.Append(" and ara.masterOrgID = {2}");
+            return BaseOp.ReturnDataSet(string.Format(sql.ToString(), SqlText(arg_fromtype), SqlText(arg_feetype), BaseOp.Orgid));
         }
         //明细查询
         public DataSet RetrieveRow(long arg_csid, string arg_fromtype)
         {
-            StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append("select * from masterop_receivefee ara left join");
-            Myol1.Append(" masterop_receivefee2 arb on ara.masterRecFeeID = arb.masterRecFeeID ");
-            Myol1.Append(" where ara.masterFormType = '{0}' ");
-            Myol1.Append(" and ara.masterCustomsID = {1}");
-            Myol1.Append(" and ara.masterOrgID = {2}");
-            return BaseOp.ReturnDataSet(string.Format(Myol1.ToString(), SqlText(arg_fromtype), arg_csid.ToString (),BaseOp .Orgid));
+            StringBuilder sql = new StringBuilder();
+            sql.Append("select * from masterop_receivefee ara left join");
+            sql.Append(" masterop_receivefee2 arb on ara.masterRecFeeID = arb.masterRecFeeID ");
+            sql.Append(" where ara.masterFormType = '{0}' ");
+            sql.Append(" and ara.masterCustomsID = {1}");
+            sql.Append(" and ara.masterOrgID = {2}");
+            return BaseOp.ReturnDataSet(string.Format(sql.ToString(), SqlText(arg_fromtype), arg_csid.ToString (),BaseOp .Orgid));
         }
         //删除明细
         public int DelRow(long arg_csid, string arg_fromtype)
         {
-            StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append("delete from masterop_receivefee where masterop_receivefee.masterFormType= '{0}'");
-            Myol1.Append(" and masterop_receivefee.masterCustomsID = {1}");
-            Myol1.Append(" and masterOrgID = {2}");
-            return BaseOp.ExcSql(string.Format(Myol1.ToString(), SqlText(arg_fromtype), arg_csid.ToString(), BaseOp.Orgid));
+            StringBuilder sql = new StringBuilder();
+            sql.Append("delete from masterop_receivefee where masterop_receivefee.masterFormType= '{0}'");
+            sql.Append(" and masterop_receivefee.masterCustomsID = {1}");
+            sql.Append(" and masterOrgID = {2}");
+            return BaseOp.ExcSql(string.Format(sql.ToString(), SqlText(arg_fromtype), arg_csid.ToString(), BaseOp.Orgid));
         }
         //return 费用名称
         public DataTable GetFeeName()
         {
-            string Myol1 = "select masterFeeID,masterFeeName,masterFeeName_en from masterop_bsfee ";
-            return BaseOp.FeeName = BaseOp.ReturnDataTable(Myol1);
+            string sql = "select masterFeeID,masterFeeName,masterFeeName_en from masterop_bsfee ";
+            return BaseOp.FeeName = BaseOp.ReturnDataTable(sql);
         }
         //保存
         public int SaveData(DataSet Arg_Set)
@@ -97,20 +97,20 @@ namespace MasterLogic
         //将当前公司有的数据从原有表体中删除掉
         public void Sysndata()
         {
-            string Myol1 = "delete from masterop_recfeetoard using  masterop_receivefee join masterop_recfeetoard  on masterop_receivefee.masterRecFeeID = masterop_recfeetoard.masterRecFeeID where masterop_receivefee.masterOrgID = {0}";
-            Myol1 = string.Format(Myol1, BaseOp.Orgid);
-            BaseOp.ExcSql(Myol1);
+            string sql = "delete from masterop_recfeetoard using  masterop_receivefee join masterop_recfeetoard  on masterop_receivefee.masterRecFeeID = masterop_recfeetoard.masterRecFeeID where masterop_receivefee.masterOrgID = {0}";
+            sql = string.Format(sql, BaseOp.Orgid);
+            BaseOp.ExcSql(sql);
         }
         //自动插入数据
         public void GetDefSetFee(long arg_csid, string arg_csname, string arg_fromtype, DataSet arg_Myset)
         {
             string temfeeid = "";
-            StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append(" select * from masterop_bssetfee where  masterop_bssetfee.masterFormType = '{0}' and ");
-            Myol1.Append(" masterop_bssetfee.masterOrgID = {1} and (masterop_bssetfee.masterStartDate <= now() and masterop_bssetfee.masterEndDate >= now()) order by masterfeeType asc ; ");
-            Myol1.Append(" select * from masterop_bssetgd where exists (select masterSetFeeID from masterop_bssetfee where  masterop_bssetfee.masterFormType = '{0}' and ");
-            Myol1.Append(" masterop_bssetfee.masterOrgID = {1} and (masterop_bssetfee.masterStartDate <= now() and masterop_bssetfee.masterEndDate >= now()) and  masterop_bssetgd.masterSetFeeID = masterop_bssetfee.masterSetFeeID) ;");
-            DataSet Mydata = BaseOp.ReturnDataSet(string.Format(Myol1.ToString(), SqlText(arg_fromtype), BaseOp.Orgid));
+            StringBuilder sql = new StringBuilder();
+            sql.Append(" select * from masterop_bssetfee where  masterop_bssetfee.masterFormType = '{0}' and ");
+            sql.Append(" masterop_bssetfee.masterOrgID = {1} and (masterop_bssetfee.masterStartDate <= now() and masterop_bssetfee.masterEndDate >= now()) order by masterfeeType asc ; ");
+            sql.Append(" select * from masterop_bssetgd where exists (select masterSetFeeID from masterop_bssetfee where  masterop_bssetfee.masterFormType = '{0}' and ");
+            sql.Append(" masterop_bssetfee.masterOrgID = {1} and (masterop_bssetfee.masterStartDate <= now() and masterop_bssetfee.masterEndDate >= now()) and  masterop_bssetgd.masterSetFeeID = masterop_bssetfee.masterSetFeeID) ;");
+            DataSet Mydata = BaseOp.ReturnDataSet(string.Format(sql.ToString(), SqlText(arg_fromtype), BaseOp.Orgid));
             DataRow rrow;
             long tmpfeeid;
             string tmpfeetype;
@@ -168,39 +168,39 @@ namespace MasterLogic
         //return 客户名称
         public DataTable Getcs()
         {
-            string Myol1 = "select masterCompany, masterOrgID,masterComName,masterComName_EN,masterOPType,masterUserOPType,masterManName,masterLocalMan,masterLocalMan_EN,masterManTel,masterManFax,masterManEmail,masterMobile,masterCity,masterFax,masterOPCity,masterOPPlace,masterLoadFee,masterDischargeFee,masterCustomsFee,masterTruckFee,masterCarFee,masterAddr1,masterAddr1_EN from masterbd_bscompany   where masterCompType = '1'";
-            return BaseOp.ReturnDataTable(Myol1);
+            string sql = "select masterCompany, masterOrgID,masterComName,masterComName_EN,masterOPType,masterUserOPType,masterManName,masterLocalMan,masterLocalMan_EN,masterManTel,masterManFax,masterManEmail,masterMobile,masterCity,masterFax,masterOPCity,masterOPPlace,masterLoadFee,masterDischargeFee,masterCustomsFee,masterTruckFee,masterCarFee,masterAddr1,masterAddr1_EN from masterbd_bscompany   where masterCompType = '1'";
+            return BaseOp.ReturnDataTable(sql);
         }
         //return 客户为业务发生地
         public DataTable GetArea(string arg_csid)
         {
-            string Myol1 = "select * from masterbd_bsarea where masterComID = " + long.Parse(arg_csid).ToString();
-            return BaseOp.ReturnDataTable(Myol1);
+            string sql = "select * from masterbd_bsarea where masterComID = " + long.Parse(arg_csid).ToString();
+            return BaseOp.ReturnDataTable(sql);
         }
         //更新客户设定的费用
         public int UpdateRevCustomsfee(string arg_where, string arg_newprc)
         {
-            string Myol1 = "";
-            Myol1 = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterComID = arb.masterComID" +
+            string sql = "";
+            sql = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterComID = arb.masterComID" +
                 " set masterop_receivefee.masterCustomsFee = '{0}' " +
                 " where arb.masterOrgID ={1} and {2}";
 
-            Myol1 = string.Format(Myol1, SqlText(arg_newprc),BaseOp .Orgid ,arg_where);
-            BaseOp.ExcSql(Myol1);
-            Myol1 = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterEXPComID = arb.masterComID" + 
+            sql = string.Format(sql, SqlText(arg_newprc),BaseOp .Orgid ,arg_where);
+            BaseOp.ExcSql(sql);
+            sql = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterEXPComID = arb.masterComID" + 
                 " set masterop_receivefee.masterCustomsFee = '{0}'" +
                 " where arb.masterOrgID ={1} and {2}";
-            Myol1 = string.Format(Myol1, SqlText(arg_newprc), BaseOp.Orgid, arg_where);
-            return BaseOp.ExcSql(Myol1);
+            sql = string.Format(sql, SqlText(arg_newprc), BaseOp.Orgid, arg_where);
+            return BaseOp.ExcSql(sql);
         }
         //更新客户设定的费用
         public int UpdatePayCustomsfee(string arg_where, string arg_newprc)
         {            
-            string Myol1 = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterEXPComID = arb.masterComID" +
+            string sql = "update masterop_receivefee join masterbd_bscompany as arb on masterop_receivefee.masterEXPComID = arb.masterComID" +
                 " set masterop_receivefee.masterCustomsFee = '{0}'" +
                 " where arb.masterOrgID ={1} and {2}";
-            Myol1 = string.Format(Myol1, SqlText(arg_newprc), BaseOp.Orgid, arg_where);
-            return BaseOp.ExcSql(Myol1);
+            sql = string.Format(sql, SqlText(arg_newprc), BaseOp.Orgid, arg_where);
+            return BaseOp.ExcSql(sql);
         }
         //转义SQL字符串中的单引号
         private static string SqlText(string arg_value)

@@ -14,13 +14,13 @@ namespace MasterLogic
         /// </summary>
         public int IsExist(string Arg_Tradeno)
         {
-            StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append(ResourceStrings.StringLookup.GetString(0));
-            Myol1.Append(Arg_Tradeno);
-            Myol1.Append(ResourceStrings.StringLookup.GetString(124));
-            Myol1.Append(BaseOp.Orgid);
-            Myol1.Append(ResourceStrings.StringLookup.GetString(152));
-            return int.Parse(BaseOp.ReturnValu(Myol1.ToString()));
+            StringBuilder sql = new StringBuilder();
+            sql.Append(ResourceStrings.StringLookup.GetString(0));
+            sql.Append(Arg_Tradeno);
+            sql.Append(ResourceStrings.StringLookup.GetString(124));
+            sql.Append(BaseOp.Orgid);
+            sql.Append(ResourceStrings.StringLookup.GetString(152));
+            return int.Parse(BaseOp.ReturnValu(sql.ToString()));
         }
 
         /// <summary>
@@ -60,12 +60,12 @@ namespace MasterLogic
         /// <param name="arg_where"> arg_where </param>
         public DataTable RetrieveList(string arg_where)
         {
-            StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append(ResourceStrings.StringLookup.GetString(406));
-            Myol1.Append(BaseOp.Orgid);
-            Myol1.Append(arg_where);
-            Myol1.Append(ResourceStrings.StringLookup.GetString(482));
-            return BaseOp.ReturnDataTable(Myol1.ToString());
+            StringBuilder sql = new StringBuilder();
+            sql.Append(ResourceStrings.StringLookup.GetString(406));
+            sql.Append(BaseOp.Orgid);
+            sql.Append(arg_where);
+            sql.Append(ResourceStrings.StringLookup.GetString(482));
+            return BaseOp.ReturnDataTable(sql.ToString());
         }
 
         /// <summary>
@@ -75,10 +75,10 @@ namespace MasterLogic
         public int DelData(long arg_ShareDataid)
         {
             int rev;
-            StringBuilder Myol1 = new StringBuilder();
-            Myol1.Append(ResourceStrings.StringLookup.GetString(516));
-            Myol1.Append(arg_ShareDataid);
-            rev = BaseOp.ExcSql(Myol1.ToString());
+            StringBuilder sql = new StringBuilder();
+            sql.Append(ResourceStrings.StringLookup.GetString(516));
+            sql.Append(arg_ShareDataid);
+            rev = BaseOp.ExcSql(sql.ToString());
             return rev;
         }
         /// <summary>
@@ -88,13 +88,13 @@ namespace MasterLogic
         /// <returns> 返回一行的 DataSet </returns>
         public DataSet RetrieveData(long Arg_ShareDataid)
         {
-            StringBuilder Myol1 = new StringBuilder();
+            StringBuilder sql = new StringBuilder();
 
-            Myol1.Append(ResourceStrings.StringLookup.GetString(620));
-            Myol1.Append(Arg_ShareDataid);
+            sql.Append(ResourceStrings.StringLookup.GetString(620));
+            sql.Append(Arg_ShareDataid);
 
             DataSet MyDataSet = new DataSet();
-            MyDataSet = BaseOp.ReturnDataSet(Myol1.ToString());
+            MyDataSet = BaseOp.ReturnDataSet(sql.ToString());
             return MyDataSet;
         }
         /// <summary>
