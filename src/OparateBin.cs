@@ -203,7 +203,7 @@ namespace MasterLogic
                 BaseOp.ExcSql(SQLStr.ToString());
                 return 1;
             }
-            catch (Exception err)
+            catch (Exception)
             {
                 return 0;
             }

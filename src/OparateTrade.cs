@@ -192,7 +192,7 @@ namespace MasterLogic
                         BaseOp.OpenSaved();
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     iSucceed = -1;
                 }
